@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class MovableObject : MonoBehaviour {
+    public float speed;
+    public Transform points;
+    public iTween.LoopType loopType = iTween.LoopType.loop;
+    Transform[] Points;
+	// Use this for initialization
+	void Start () {
+        Points = new Transform[points.childCount];
+        for (int i = 0; i < points.childCount; i++)
+        {
+            Points[i] = points.GetChild(i);
+        }
+        float moveTime = (base.transform.position - Points[0].position).magnitude / speed;
+        iTween.MoveTo(gameObject, iTween.Hash(
+                "position", Points[0].position,
+                "movetopath", false,
+                "speed", speed,
+                "easeType", "linear",
+                "oncomplete", "move"));
+    }
+
+    void move()
+    {
+        float movePathLength = distance(Points);
+        float moveTime = movePathLength / speed;
+        iTween.MoveTo(gameObject, iTween.Hash(
+                "path", Points,
+                "movetopath", false,
+                "time", moveTime,
+                "looptype", loopType,
+                "easeType", "linear",
+                "onupdate", "itweenupdate"));
+    }
+
+    float distance(Transform[] arr)
+    {
+        float dis = 0;
+        for(int i = 1; i < arr.Length; i++)
+        {
+            dis += (arr[i].position - arr[i - 1].position).magnitude;
+        }
+        return dis;
+    }
+}
