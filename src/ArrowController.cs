@@ -558,7 +558,7 @@ public class ArrowController : MonoBehaviour
         ParticleSystem ps = pss.GetComponent<ParticleSystem>();
         if (ps == null)
         { return; }
-        TweenAction ta = TweenAction.addTweenAction(ps.gameObject, (value) => { }, new Vector2(0, 1), 0.2f, null);
+        TweenAction ta = TweenAction.addTweenAction(ps.gameObject, (value) => { }, new Vector2(0, 1), 0.1f, null);
         ta.onFinish = delegate
         {
             ps.Stop();

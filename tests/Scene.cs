@@ -1,0 +1,15 @@
+using UnityEngine;
+using Xunit;
+
+// The stand-in keeps one scene in static state: tests run one at a time, each on a cleared scene.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class SceneTest
+{
+    protected SceneTest() => Host.Reset();
+
+    protected static void Run(float seconds, float deltaTime = 0.02f)
+    {
+        for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Host.Step(deltaTime);
+    }
+}
