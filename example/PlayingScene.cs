@@ -17,6 +17,8 @@ public class PlayingScene
     public static PlayingScene Build()
     {
         var scene = new PlayingScene();
+        // The project's gravity, in canvas pixels.
+        Physics2D.gravity = new Vector2(0, -400);
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
         foreach (var service in new[] { typeof(AdManager), typeof(FirebaseControl), typeof(ShowAdmob), typeof(PurchaseInappHandler) })
             new GameObject(service.Name, service);
@@ -25,7 +27,7 @@ public class PlayingScene
         Transform prefabs = Make("Prefabs", null, Vector2.zero).transform;
         scene.healthItemPrefab = Make("Health Item", prefabs, Vector2.zero, typeof(RectTransform), typeof(HealthItemController), typeof(Rigidbody2D), typeof(BoxCollider2D));
         scene.healthItemPrefab.GetComponent<HealthItemController>().tags = new[] { "Arrow" };
-        scene.healthItemPrefab.GetComponent<Rigidbody2D>().gravityScale = 5;
+        scene.healthItemPrefab.GetComponent<Rigidbody2D>().gravityScale = 0.1f;
         scene.healthItemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
         var itemBox = scene.healthItemPrefab.GetComponent<BoxCollider2D>();
         itemBox.size = new Vector2(40, 40);
@@ -75,7 +77,6 @@ public class PlayingScene
         GameObject arrow = Make(name + " Arrow", prefabs, Vector2.zero, typeof(RectTransform), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(FixedJoint2D), typeof(Image), typeof(ArrowController));
         arrow.tag = "Arrow";
         arrow.GetComponent<RectTransform>().sizeDelta = new Vector2(80, 10);
-        arrow.GetComponent<Rigidbody2D>().gravityScale = 40;
         var arrowBox = arrow.GetComponent<BoxCollider2D>();
         arrowBox.size = new Vector2(20, 10);
         arrowBox.offset = new Vector2(30, 0);
@@ -116,11 +117,12 @@ public class PlayingScene
     {
         Input.mousePosition = from;
         console.startDrag();
+        Host.Step(1 / 60f);
         for (int i = 1; i <= frames; i++)
         {
-            Host.Step(1 / 60f);
             Input.mousePosition = Vector2.Lerp(from, to, i / (float)frames);
             console.Dragging();
+            Host.Step(1 / 60f);
         }
         console.stopDrag();
     }
