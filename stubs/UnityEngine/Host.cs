@@ -19,7 +19,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.now += Time.deltaTime;
-            foreach (var mb in Behaviours().Where(b => !b.started))
+            foreach (var mb in Behaviours())
                 if (mb.isOn && !mb.started) { mb.started = true; mb.Message("Start"); }
             Physics2D.Simulate(Time.deltaTime);
             foreach (var mb in Behaviours())
