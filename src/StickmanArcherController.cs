@@ -28,10 +28,9 @@ public class StickmanArcherController : MonoBehaviour
         lastShot = Time.time;
         GetComponent<Animator>().SetTrigger("shot");
 
-        Transform weapon = GetComponentInParent<StickmanArcherCharacter>().GetComponentInChildren<WeaponGenerator>().transform;
-        GameObject prefab = weapon.GetComponent<WeaponGenerator>().arrowPrefab;
-        ArrowController arrow = Instantiate(prefab, weapon, false).GetComponent<ArrowController>();
-        arrow.transform.position = weapon.position;
+        WeaponGenerator weapon = GetComponentInParent<StickmanArcherCharacter>().GetComponentInChildren<WeaponGenerator>();
+        ArrowController arrow = Instantiate(weapon.arrowPrefab, weapon.transform, false).GetComponent<ArrowController>();
+        arrow.transform.position = weapon.transform.position;
         arrow.transform.rotation = Quaternion.Euler(0, 0, angle);
         arrow.onHit.AddListener(onArrowHit);
 
