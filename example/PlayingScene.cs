@@ -45,6 +45,7 @@ public class PlayingScene
         scene.console = console.GetComponent<DragConsoleController>();
         scene.console.stickman = scene.player.GetComponent<StickmanUpdater>();
         scene.console.flipStickman = true;
+        scene.console.maxForce = 600;
 
         GameObject spawner = Make("ItemSpawner", canvas, new Vector2(700, 950), typeof(RectTransform), typeof(ItemSpawnController));
         spawner.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 100);

@@ -25,7 +25,7 @@ public class AdManager : MonoBehaviour
     void Awake()
     {
         // A copy that arrives later is destroyed before it can initialize ads a second time.
-        if (_instance)
+        if (_instance && _instance != this)
         {
             Destroy(this.gameObject);
             return;
@@ -89,8 +89,7 @@ public class AdManager : MonoBehaviour
 
     /// <summary>
     /// Only the latest request's callbacks are kept, so a second ShowAd before a result overwrites
-    /// them. Skipped and Failed reach only cancelAction, so the Action&lt;bool&gt; overload never
-    /// receives false.
+    /// them. Skipped and Failed reach cancelAction, or the Action&lt;bool&gt; overload with false.
     /// </summary>
     void AdCallbackhandler(ShowResult result)
     {
@@ -113,11 +112,19 @@ public class AdManager : MonoBehaviour
                 {
                     this.cancelAction.Invoke();
                 }
+                else if (this.confirmAction1 != null)
+                {
+                    this.confirmAction1.Invoke(false);
+                }
                 break;
             case ShowResult.Failed: //ads failed show
                 if (this.cancelAction != null)
                 {
                     this.cancelAction.Invoke();
+                }
+                else if (this.confirmAction1 != null)
+                {
+                    this.confirmAction1.Invoke(false);
                 }
                 break;
         }

@@ -63,12 +63,17 @@ public class ComponentFieldClone : MonoBehaviour
 
         FieldInfo ff = null;
         object bsto = BaseClone;
+        object[] owners = new object[toWays.Length];
         for (int i = 0; i < toWays.Length; i++)
         {
             ff = bsto.GetType().GetField(toWays[i]);
+            owners[i] = bsto;
             if (i < toWays.Length - 1)
                 bsto = ff.GetValue(bsto);
         }
         ff.SetValue(bsto, ofrom);
+        // A struct on the path was read as a boxed copy, so each owner is stored back into the one before it.
+        for (int i = toWays.Length - 2; i >= 0; i--)
+            owners[i].GetType().GetField(toWays[i]).SetValue(owners[i], owners[i + 1]);
     }
 }

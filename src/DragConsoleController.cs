@@ -220,7 +220,7 @@ public class DragConsoleController : MonoBehaviour
         }
         Vector2 posi = getValue(dragVector);
 
-        float power = minForce + posi.x * maxForce;
+        float power = Mathf.Lerp(minForce, maxForce, posi.x);
         float angle;
 
         var revMinimumAngle = 180 - minimumAngle;
@@ -312,7 +312,7 @@ public class DragConsoleController : MonoBehaviour
                     UpdateGuideView();
 
                     WeaponGenerator weaponGenerate = archerCharacter.GetComponentInChildren<WeaponGenerator>();
-                    float power = minForce + guidePosi.x * maxForce;
+                    float power = Mathf.Lerp(minForce, maxForce, guidePosi.x);
                     Vector2 force = guideVector.normalized * power;
                     guide.gameObject.SetActive(true);
                     guide.preview(force, Physics2D.gravity * weaponGenerate.arrowPrefab.GetComponent<ArrowController>().gravityScale, UniversalFunc.parseColor("FFFFFF8F"));
@@ -327,10 +327,10 @@ public class DragConsoleController : MonoBehaviour
                 {
                     StickmanArcherController charController = archerCharacter.archer;
                     WeaponGenerator weaponGenerate = archerCharacter.GetComponentInChildren<WeaponGenerator>();
-                    float power = minForce + posi.x * maxForce;
+                    float power = Mathf.Lerp(minForce, maxForce, posi.x);
                     var _force = dragVector.normalized * power;
                     StartCoroutine(endFrameAction(() => {
-                        charController.showGuide(_force, Physics2D.gravity * weaponGenerate.arrowPrefab.GetComponent<ArrowController>().gravityScale, isSameAsGuide ? UniversalFunc.parseColor("00FF37FF") : UniversalFunc.parseColor("fffff"));
+                        charController.showGuide(_force, Physics2D.gravity * weaponGenerate.arrowPrefab.GetComponent<ArrowController>().gravityScale, isSameAsGuide ? UniversalFunc.parseColor("00FF37FF") : UniversalFunc.parseColor("FFFFFFFF"));
                     }));
                 }
                 else
@@ -406,6 +406,7 @@ public class DragConsoleController : MonoBehaviour
     public class ShotEvent : UnityEvent<float, float, Vector3>
     {
     }
+    [System.Serializable]
     public class PerfectShot : UnityEvent<bool>
     {
     }

@@ -32,7 +32,7 @@ public class ItemSpawnController : MonoBehaviour
 
     IEnumerator genNewitem(float delay)
     {
-        while (canGen)
+        while (true)
         {
             yield return new WaitForSeconds(delay);
             if (canGen)

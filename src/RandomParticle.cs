@@ -39,7 +39,7 @@ public class RandomParticle : MonoBehaviour
     {
         ParticleSystem _part = Instantiate(particles[Random.Range(0, particles.Length)].transform, transform, false)
                                             .GetComponent<ParticleSystem>();
-        Vector2 randPosi = Vector2.Lerp(rect.rect.min, rect.rect.max, Random.Range(0.0f, 1.0f));
+        Vector2 randPosi = new Vector2(Random.Range(rect.rect.min.x, rect.rect.max.x), Random.Range(rect.rect.min.y, rect.rect.max.y));
 
         _part.transform.position = rect.TransformPoint(randPosi);
         _part.gameObject.SetActive(true);

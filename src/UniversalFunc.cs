@@ -39,7 +39,6 @@ public static class UniversalFunc
     /// </summary>
     public static Color parseColor(string hex)
     {
-        hex = hex.PadRight(8, 'F');
         float[] c = new float[4];
         for (int i = 0; i < 4; i++)
         {

@@ -80,8 +80,8 @@ public class EffectsTests : SceneTest
         var clone = sky.transform.GetChild(2).gameObject;
         Assert.Contains(clone.name, new[] { "red(Clone)", "blue(Clone)" });
         Assert.True(clone.activeSelf);
-        Vector3 p0 = clone.transform.position - sky.transform.position; // on the rect's diagonal (-2, -1)..(2, 1)
-        Assert.True(Mathf.Abs(p0.x - 2 * p0.y) < 1e-4f && Mathf.Abs(p0.x) <= 2, p0.ToString());
+        Vector3 p0 = clone.transform.position - sky.transform.position; // inside the rect (-2, -1)..(2, 1)
+        Assert.True(Mathf.Abs(p0.x) <= 2 && Mathf.Abs(p0.y) <= 1, p0.ToString());
         Assert.NotNull(sky.GetComponent<AudioSource>().lastPlayed); // FireWork.wav loaded from Resources
         Run(1.875f, 0.125f);
         Assert.False(clone == null);

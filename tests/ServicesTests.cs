@@ -17,10 +17,15 @@ public class ServicesTests : SceneTest
         return sw.ToString();
     }
 
+    // Reads AdManager.Instance in its Awake, before the AdManager beside it has woken.
+    public class ReadsAdManager : MonoBehaviour { void Awake() => Assert.NotNull(AdManager.Instance); }
+
     [Fact]
     public void RewardedVideoReportsFinishAndFirstAdManagerStays()
     {
-        var first = new GameObject("ads", typeof(AdManager)).GetComponent<AdManager>();
+        var first = new GameObject("ads", typeof(ReadsAdManager), typeof(AdManager)).GetComponent<AdManager>();
+        Host.Step(0.02f);
+        Assert.False(first == null);
         bool succeeded = false, failed = false;
         UnityEvent success = new UnityEvent(), fail = new UnityEvent();
         success.AddListener(() => succeeded = true);
