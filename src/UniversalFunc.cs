@@ -35,7 +35,7 @@ public static class UniversalFunc
     }
 
     /// <summary>
-    /// "RRGGBBAA"; missing digits read as F.
+    /// "RRGGBBAA".
     /// </summary>
     public static Color parseColor(string hex)
     {

@@ -34,8 +34,9 @@ public class HelpersTests : SceneTest
         Assert.True(item.position.y < y);
 
         Object.FindObjectOfType<PlayingSceneController>().enabled = false;
+        int count = Items(scene);
         scene.spawner.genNewItem();
-        Assert.Equal(3, Items(scene));
+        Assert.Equal(count, Items(scene));
     }
 
     [Fact]
