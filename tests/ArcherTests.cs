@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -180,20 +179,10 @@ public class ExampleTests : SceneTest
     [Fact]
     public void ExamplePrintsTheShotTheHitAndTheDeath()
     {
-        var output = new StringWriter();
-        var console = System.Console.Out;
-        System.Console.SetOut(output);
-        try
-        {
-            Program.Main(new string[0]);
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.Contains("Shot: power 600, angle 30", output.ToString());
-        Assert.Contains("Arrow stuck in Enemy Archer", output.ToString());
-        Assert.Contains("Enemy Archer died", output.ToString());
-        Assert.Contains("Enemy Archer health 0/100", output.ToString());
+        string output = Capture(() => Program.Main(new string[0]));
+        Assert.Contains("Shot: power 600, angle 30", output);
+        Assert.Contains("Arrow stuck in Enemy Archer", output);
+        Assert.Contains("Enemy Archer died", output);
+        Assert.Contains("Enemy Archer health 0/100", output);
     }
 }

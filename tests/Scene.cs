@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -11,5 +13,16 @@ public abstract class SceneTest
     protected static void Run(float seconds, float deltaTime = 0.02f)
     {
         for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Host.Step(deltaTime);
+    }
+
+    // What action prints.
+    protected static string Capture(Action action)
+    {
+        TextWriter old = Console.Out;
+        var sw = new StringWriter();
+        Console.SetOut(sw);
+        try { action(); }
+        finally { Console.SetOut(old); }
+        return sw.ToString();
     }
 }

@@ -7,16 +7,6 @@ using Xunit;
 
 public class ServicesTests : SceneTest
 {
-    static string Capture(Action action)
-    {
-        TextWriter old = Console.Out;
-        var sw = new StringWriter();
-        Console.SetOut(sw);
-        try { action(); }
-        finally { Console.SetOut(old); }
-        return sw.ToString();
-    }
-
     // Reads AdManager.Instance in its Awake, before the AdManager beside it has woken.
     public class ReadsAdManager : MonoBehaviour { void Awake() => Assert.NotNull(AdManager.Instance); }
 
