@@ -93,7 +93,6 @@ public class AdManager : MonoBehaviour
     /// </summary>
     void AdCallbackhandler(ShowResult result)
     {
-        GlobalFunction.IntEvent confirmAction = new GlobalFunction.IntEvent();
         switch (result)
         {
             case ShowResult.Finished: //ads show success

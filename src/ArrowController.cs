@@ -162,7 +162,7 @@ public class ArrowController : MonoBehaviour
                 {
                     sign = 1;
                 }
-                b = UniversalFunc.vector2toQuaternion((float)sign * rb.velocity, 0).eulerAngles.z;
+                b = UniversalFunc.vector2toQuaternion(sign * rb.velocity, 0).eulerAngles.z;
                 float a = transform.eulerAngles.z;
                 float offset = offsetOfAngle(a, b);
                 rb.AddTorque(UniversalFunc.laydau(offset) * rb.velocity.magnitude * turnForce * (Mathf.Abs(offset) / 180), ForceMode2D.Force);
@@ -318,7 +318,6 @@ public class ArrowController : MonoBehaviour
     }
     void OnCollisionEnter2D(Collision2D _collider)
     {
-        ContactPoint2D[] cl = _collider.contacts;
         colliderEnter = true;
         hit(_collider);
         colliderEnter = false;
@@ -362,19 +361,17 @@ public class ArrowController : MonoBehaviour
 
 
 
-        Vector2 b = -UniGOFunc.collisionVelocity(a);
         Rigidbody2D rb = a.collider.attachedRigidbody;
-        Rigidbody2D myrb = GetComponent<Rigidbody2D>();
         TransformStatus[] array = record.array;
 
 
         Vector3 startPosition = array[0].position;
-        Vector3 endPosition = ((Vector2.LerpUnclamped(array[0].position, array[array.Length - 1].position, 2))).ToVector3();
+        Vector3 endPosition = Vector2.LerpUnclamped(array[0].position, array[array.Length - 1].position, 2).ToVector3();
 
         Vector3 result = getHitPoint(startPosition, endPosition, a.collider.gameObject).ToVector3();
         if (result == endPosition)
         {
-            Vector3 startPosition2 = (Vector3.LerpUnclamped(endPosition, startPosition, 2));
+            Vector3 startPosition2 = Vector3.LerpUnclamped(endPosition, startPosition, 2);
             Vector3 endPosition2 = startPosition + (endPosition - startPosition).normalized * 100;
 
             result = getHitPoint(startPosition2, endPosition2, a.collider.gameObject).ToVector3();
@@ -430,9 +427,6 @@ public class ArrowController : MonoBehaviour
             }
 
 
-            RectTransform rt = GetComponent<RectTransform>();
-
-
             float pier;
             if (alwaysMaxPiercing)
             {
@@ -450,8 +444,6 @@ public class ArrowController : MonoBehaviour
 
             transform.SetParent(rb != null && rb.transform != null ? rb.transform : a.collider.transform);//the caller is has this arrow
             Fixed(a.collider);
-            Vector2 v = transform.lossyScale;
-
             if (destroyDelay >= 0)
             {
                 invokeDestroy(destroyDelay);

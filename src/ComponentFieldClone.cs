@@ -30,12 +30,11 @@ public class ComponentFieldClone : MonoBehaviour
         {
             foreach (var item in cloneInfo.variables)
             {
-                string froms = item.from;
                 string tos = item.to;
                 // An empty target path means the same path is used on both sides.
                 if (tos.Length == 0)
-                    tos = froms;
-                copyVariable(cloneInfo.from, froms, cloneInfo.to, tos);
+                    tos = item.from;
+                copyVariable(cloneInfo.from, item.from, cloneInfo.to, tos);
             }
         }
         // Only this component is destroyed; its GameObject stays.
@@ -52,13 +51,11 @@ public class ComponentFieldClone : MonoBehaviour
         string[] pathWays = from.Split('.');
         string[] toWays = to.Split('.');
 
-        object ofrom = null;
         object bst = BaseOriginal;
         for (int i = 0; i < pathWays.Length; i++)
         {
             FieldInfo fs = bst.GetType().GetField(pathWays[i]);
             bst = fs.GetValue(bst);
-            ofrom = bst;
         }
 
         FieldInfo ff = null;
@@ -71,7 +68,7 @@ public class ComponentFieldClone : MonoBehaviour
             if (i < toWays.Length - 1)
                 bsto = ff.GetValue(bsto);
         }
-        ff.SetValue(bsto, ofrom);
+        ff.SetValue(bsto, bst);
         // A struct on the path was read as a boxed copy, so each owner is stored back into the one before it.
         for (int i = toWays.Length - 2; i >= 0; i--)
             owners[i].GetType().GetField(toWays[i]).SetValue(owners[i], owners[i + 1]);

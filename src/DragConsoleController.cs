@@ -143,9 +143,9 @@ public class DragConsoleController : MonoBehaviour
         Touch curTouch = getTouch(touchId);
         if (!float.IsNaN(curTouch.position.x))
         {
-            touchPosition = (Vector2)Camera.main.ScreenToWorldPoint(curTouch.position);
+            touchPosition = Camera.main.ScreenToWorldPoint(curTouch.position);
         }
-        startDrag((Vector2)transform.InverseTransformPoint(touchPosition));
+        startDrag(transform.InverseTransformPoint(touchPosition));
     }
 
 
@@ -155,9 +155,9 @@ public class DragConsoleController : MonoBehaviour
         Touch curTouch = getTouch(touchId);
         if (!float.IsNaN(curTouch.position.x))
         {
-            touchPosition = (Vector2)Camera.main.ScreenToWorldPoint(curTouch.position);
+            touchPosition = Camera.main.ScreenToWorldPoint(curTouch.position);
         }
-        Dragging((Vector2)transform.InverseTransformPoint(touchPosition));
+        Dragging(transform.InverseTransformPoint(touchPosition));
     }
 
     public void stopDrag()
@@ -166,9 +166,9 @@ public class DragConsoleController : MonoBehaviour
         Touch curTouch = getTouch(touchId);
         if (!float.IsNaN(curTouch.position.x))
         {
-            touchPosition = (Vector2)Camera.main.ScreenToWorldPoint(curTouch.position);
+            touchPosition = Camera.main.ScreenToWorldPoint(curTouch.position);
         }
-        stopDrag((Vector2)transform.InverseTransformPoint(touchPosition));
+        stopDrag(transform.InverseTransformPoint(touchPosition));
         touchId = -1;
     }
 
@@ -189,19 +189,17 @@ public class DragConsoleController : MonoBehaviour
             return;
         }
         isDragging = true;
-        Vector2 posiFromTouch = mousePosition;
         if (!archerCharacter.isFreeze)
         {
             showContent(true);
         }
-        dragBegin = posiFromTouch;
+        dragBegin = mousePosition;
     }
 
     void Dragging(Vector2 mousePosition)
     {
         if (!isDragging) return;
-        Vector2 posiFromTouch = mousePosition;
-        setLine(dragBegin, posiFromTouch);
+        setLine(dragBegin, mousePosition);
     }
 
     void stopDrag(Vector2 mousePosition)
@@ -209,10 +207,8 @@ public class DragConsoleController : MonoBehaviour
         if (!isDragging) return;
         isDragging = false;
 
-        Vector2 posiFromTouch = mousePosition;
-
         showContent(false);
-        Vector3 dragVector = dragBegin - posiFromTouch;
+        Vector3 dragVector = dragBegin - mousePosition;
         if (showGuide)
         {
             dragVector = Vector3.ClampMagnitude(dragVector, maximumDragDistance);

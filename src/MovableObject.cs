@@ -12,7 +12,6 @@ public class MovableObject : MonoBehaviour {
         {
             Points[i] = points.GetChild(i);
         }
-        float moveTime = (base.transform.position - Points[0].position).magnitude / speed;
         iTween.MoveTo(gameObject, iTween.Hash(
                 "position", Points[0].position,
                 "movetopath", false,
