@@ -88,7 +88,7 @@ public class ArrowController : MonoBehaviour
         rt = GetComponent<RectTransform>();
         foreach (var col in getColliders())
         {
-            allAllCollider.Add(col);
+            allColliders.Add(col);
         }
 
         rb.gravityScale = rb.gravityScale * gravityScale;
@@ -128,7 +128,7 @@ public class ArrowController : MonoBehaviour
     {
         return GetComponentsInChildren<Collider2D>(true);
     }
-    static List<Collider2D> allAllCollider = new List<Collider2D>();
+    static List<Collider2D> allColliders = new List<Collider2D>();
     // Update is called once per frame
     void Update()
     {
@@ -316,10 +316,10 @@ public class ArrowController : MonoBehaviour
     void enableTrigger(bool value)
     {
     }
-    void OnCollisionEnter2D(Collision2D _collider)
+    void OnCollisionEnter2D(Collision2D collision)
     {
         colliderEnter = true;
-        hit(_collider);
+        hit(collision);
         colliderEnter = false;
     }
 
@@ -327,7 +327,7 @@ public class ArrowController : MonoBehaviour
     /// Hết thời gian bắn, khi bắn vào đối tượng khác(thường là người)
     /// </summary>
     /// <param name="a"></param>
-    void hit(Collision2D a)
+    void hit(Collision2D collision)
     {
         if (record == null || record.array == null || record.array.Length <= 1)
         {
@@ -335,25 +335,25 @@ public class ArrowController : MonoBehaviour
         }
         if (!forceFixed)
         {
-            if (a.collider.tag.Equals("Shield") || (a.rigidbody != null && a.rigidbody.tag.Equals("Shield")))
+            if (collision.collider.tag.Equals("Shield") || (collision.rigidbody != null && collision.rigidbody.tag.Equals("Shield")))
             {
-                archer = a.collider.transform.parent.GetComponentInChildren<StickmanArcherController>();
+                archer = collision.collider.transform.parent.GetComponentInChildren<StickmanArcherController>();
             }
-            if (UniversalFunc.isExist(a.collider.tag, collidableTags))
+            if (UniversalFunc.isExist(collision.collider.tag, collidableTags))
             {
                 return;
             }
-            if (a.rigidbody != null && UniversalFunc.isExist(a.rigidbody.tag, collidableTags))
+            if (collision.rigidbody != null && UniversalFunc.isExist(collision.rigidbody.tag, collidableTags))
             {//if have rigidbody
 
                 return;
             }
-            StickmanArcherController a2 = a.collider.GetComponentInParent<StickmanArcherController>();
-            if (archer != null && a2 != null && a2 == archer)
+            StickmanArcherController hitArcher = collision.collider.GetComponentInParent<StickmanArcherController>();
+            if (archer != null && hitArcher != null && hitArcher == archer)
             {
                 return;
             }
-            if (a2 != null && a2.transform.parent.GetComponentInChildren<ShieldController>(true) != null)
+            if (hitArcher != null && hitArcher.transform.parent.GetComponentInChildren<ShieldController>(true) != null)
             {
                 return;
             }
@@ -361,25 +361,25 @@ public class ArrowController : MonoBehaviour
 
 
 
-        Rigidbody2D rb = a.collider.attachedRigidbody;
+        Rigidbody2D hitBody = collision.collider.attachedRigidbody;
         TransformStatus[] array = record.array;
 
 
         Vector3 startPosition = array[0].position;
         Vector3 endPosition = Vector2.LerpUnclamped(array[0].position, array[array.Length - 1].position, 2).ToVector3();
 
-        Vector3 result = getHitPoint(startPosition, endPosition, a.collider.gameObject).ToVector3();
+        Vector3 result = getHitPoint(startPosition, endPosition, collision.collider.gameObject).ToVector3();
         if (result == endPosition)
         {
             Vector3 startPosition2 = Vector3.LerpUnclamped(endPosition, startPosition, 2);
             Vector3 endPosition2 = startPosition + (endPosition - startPosition).normalized * 100;
 
-            result = getHitPoint(startPosition2, endPosition2, a.collider.gameObject).ToVector3();
+            result = getHitPoint(startPosition2, endPosition2, collision.collider.gameObject).ToVector3();
             if (result == endPosition2)
             {
-                if (a.contacts.Length != 0)
+                if (collision.contacts.Length != 0)
                 {
-                    result = a.contacts[0].point.ToVector3();
+                    result = collision.contacts[0].point.ToVector3();
                 }
                 else
                 {
@@ -397,14 +397,14 @@ public class ArrowController : MonoBehaviour
 
 
         Quaternion _rotation = array[array.Length - 1].rotation;
-        float offsetAngle = Quaternion.Angle(Quaternion.FromToRotation(Vector2.right, UniGOFunc.collisionVelocity(a)), _rotation);
+        float offsetAngle = Quaternion.Angle(Quaternion.FromToRotation(Vector2.right, UniGOFunc.collisionVelocity(collision)), _rotation);
         if (offsetAngle > 90)
         {
             offsetAngle = 180 - offsetAngle;
         }
-        float speed2 = Mathf.Pow(Mathf.Min(maxCollisionSpeed, UniGOFunc.collisionVelocity(a).magnitude) / maxCollisionSpeed, 0.95f);
-        float a3 = Mathf.Pow((90 - offsetAngle) / 90, 4);
-        float tl = speed2 * a3;
+        float speedRate = Mathf.Pow(Mathf.Min(maxCollisionSpeed, UniGOFunc.collisionVelocity(collision).magnitude) / maxCollisionSpeed, 0.95f);
+        float angleRate = Mathf.Pow((90 - offsetAngle) / 90, 4);
+        float hitRate = speedRate * angleRate;
 
         if (!isFlying)
         {
@@ -414,7 +414,7 @@ public class ArrowController : MonoBehaviour
                 animator.SetTrigger("firstCollide");
             }
         }
-        if (forceFixed || float.IsInfinity(sharpness) || tl > 0.1f / sharpness)
+        if (forceFixed || float.IsInfinity(sharpness) || hitRate > 0.1f / sharpness)
         {
             if (status != ArrowStatus.simulating)
             {
@@ -427,28 +427,28 @@ public class ArrowController : MonoBehaviour
             }
 
 
-            float pier;
+            float piercingRate;
             if (alwaysMaxPiercing)
             {
-                pier = 1;
+                piercingRate = 1;
             }
             else
             {
-                pier = tl;
+                piercingRate = hitRate;
             }
-            float dis = pier * piercing * rt.rect.width * transform.lossyScale.x;
+            float dis = piercingRate * piercing * rt.rect.width * transform.lossyScale.x;
             if (refixPosition)
             {
                 transform.position = result + transform.rotation * new Vector2(dis, 0);
             }
 
-            transform.SetParent(rb != null && rb.transform != null ? rb.transform : a.collider.transform);//the caller is has this arrow
-            Fixed(a.collider);
+            transform.SetParent(hitBody != null && hitBody.transform != null ? hitBody.transform : collision.collider.transform);//the caller is has this arrow
+            Fixed(collision.collider);
             if (destroyDelay >= 0)
             {
                 invokeDestroy(destroyDelay);
             }
-            onHit.Invoke(damage, this, a);
+            onHit.Invoke(damage, this, collision);
 
         }
     }
@@ -593,7 +593,7 @@ public class ArrowController : MonoBehaviour
     {
         foreach (var col in getColliders())
         {
-            allAllCollider.Remove(col);
+            allColliders.Remove(col);
         }
     }
     class TransformStatus
