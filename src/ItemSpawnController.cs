@@ -24,21 +24,21 @@ public class ItemSpawnController : MonoBehaviour
         {
             return;
         }
-        StartCoroutine(genNewitem(delayFirst));
+        StartCoroutine(genNewItemDelayed(delayFirst));
     }
 
     void OnDisable() {
     }
 
-    IEnumerator genNewitem(float delay)
+    IEnumerator genNewItemDelayed(float delay)
     {
         while (true)
         {
             yield return new WaitForSeconds(delay);
             if (canGen)
             {
-                genNewitem(items[UnityEngine.Random.Range(0, items.Length)]);
-                StartCoroutine(genNewitem(getDelay()));
+                genNewItem(items[UnityEngine.Random.Range(0, items.Length)]);
+                StartCoroutine(genNewItemDelayed(getDelay()));
                 break;
             }
         }
@@ -55,10 +55,10 @@ public class ItemSpawnController : MonoBehaviour
         {
             return;
         }
-        genNewitem(items[UnityEngine.Random.Range(0, items.Length)]);
+        genNewItem(items[UnityEngine.Random.Range(0, items.Length)]);
     }
 
-    Transform genNewitem(Transform obj)
+    Transform genNewItem(Transform obj)
     {
         if (!PlayingSceneController.playing)
         {
@@ -76,10 +76,10 @@ public class ItemSpawnController : MonoBehaviour
         float randPosiX = UnityEngine.Random.Range(minS.x + (pivot.x - min.x), maxS.x + (pivot.x - max.x));
         float posiY = maxS.y + (pivot.y - min.y);
 
-        Transform _obj = Instantiate(obj, transform, false);
-        _obj.position = new Vector2(randPosiX, posiY);
-        _obj.rotation = Quaternion.identity;
-        return _obj;
+        Transform item = Instantiate(obj, transform, false);
+        item.position = new Vector2(randPosiX, posiY);
+        item.rotation = Quaternion.identity;
+        return item;
     }
 
     public void stopAll()
