@@ -38,13 +38,13 @@ public class AdManager : MonoBehaviour
     #region "Unity Ads"
     private UnityEvent confirmAction;
     private UnityEvent cancelAction;
-    private Action<bool> confirmAction1;
+    private Action<bool> resultAction;
 
     public void ShowAd(UnityEvent success, UnityEvent failed, string zoneId = "") //initialize confirm action
     {
         confirmAction = success;
         cancelAction = failed;
-        confirmAction1 = null;
+        resultAction = null;
 
         // An empty zone id is passed on as null, so IsReady and Show are never given an empty
         // placement id.
@@ -68,7 +68,7 @@ public class AdManager : MonoBehaviour
     {
         // Clears the UnityEvent callbacks so that only this Action<bool> is reported to. showad
         // runs only when an ad is ready, just before Show.
-        confirmAction1 = success;
+        resultAction = success;
         confirmAction = null;
         cancelAction = null;
 
@@ -101,9 +101,9 @@ public class AdManager : MonoBehaviour
                 {
                     this.confirmAction.Invoke();
                 }
-                else if (this.confirmAction1 != null)
+                else if (this.resultAction != null)
                 {
-                    this.confirmAction1.Invoke(true);
+                    this.resultAction.Invoke(true);
                 }
                 break;
             case ShowResult.Skipped: //ads skipped
@@ -111,9 +111,9 @@ public class AdManager : MonoBehaviour
                 {
                     this.cancelAction.Invoke();
                 }
-                else if (this.confirmAction1 != null)
+                else if (this.resultAction != null)
                 {
-                    this.confirmAction1.Invoke(false);
+                    this.resultAction.Invoke(false);
                 }
                 break;
             case ShowResult.Failed: //ads failed show
@@ -121,9 +121,9 @@ public class AdManager : MonoBehaviour
                 {
                     this.cancelAction.Invoke();
                 }
-                else if (this.confirmAction1 != null)
+                else if (this.resultAction != null)
                 {
-                    this.confirmAction1.Invoke(false);
+                    this.resultAction.Invoke(false);
                 }
                 break;
         }

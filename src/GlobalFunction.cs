@@ -16,18 +16,18 @@ public static class GlobalFunction
 	
 	public static void showInterstitialAds()
     {
-        ShowAdmob.bcc.ShowInterstitial();
+        ShowAdmob.instance.ShowInterstitial();
     }
     
     public static void showAds(bool show)
     {
         if (show)
         {
-            ShowAdmob.bcc.showBanner();
+            ShowAdmob.instance.showBanner();
         }
         else
         {
-            ShowAdmob.bcc.hideBanner();
+            ShowAdmob.instance.hideBanner();
         }
     }
 

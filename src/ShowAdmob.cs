@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ShowAdmob : MonoBehaviour
 {
-    public static ShowAdmob bcc;
+    public static ShowAdmob instance;
 
     const string bannerId = "ca-app-pub-0000000000000000/0000000000";
     const string interstitialId = "ca-app-pub-0000000000000000/1111111111";
@@ -16,7 +16,7 @@ public class ShowAdmob : MonoBehaviour
 
     void Awake()
     {
-        bcc = this;
+        instance = this;
         banner = new BannerView(bannerId, AdSize.SmartBanner, AdPosition.Bottom);
         banner.LoadAd(new AdRequest.Builder().Build());
         requestInterstitial();
