@@ -16,8 +16,8 @@ public class BloodController : MonoBehaviour {
     void Start () {
         ps = transform.Find("BloodParticleSystem").GetComponent<ParticleSystem>();
         ps.Stop();
-        var mdd = ps.emission;        
-        mdd.rateOverTime = mdd.rateOverTime.constant * rateOverTimeScale;
+        var emission = ps.emission;        
+        emission.rateOverTime = emission.rateOverTime.constant * rateOverTimeScale;
 
         var main = ps.main;
         main.duration = duration;
@@ -35,7 +35,7 @@ public class BloodController : MonoBehaviour {
     }
     void enableCollision(bool value)
     {
-        var cc = ps.collision;
-        cc.enabled = value;
+        var collision = ps.collision;
+        collision.enabled = value;
     }
 }

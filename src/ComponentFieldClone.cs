@@ -46,31 +46,31 @@ public class ComponentFieldClone : MonoBehaviour
     /// public instance fields, not properties. The target walk stops one segment short, so the last
     /// field is set on its owner.
     /// </summary>
-    public static void copyVariable(object BaseOriginal, string from, object BaseClone, string to)
+    public static void copyVariable(object original, string from, object clone, string to)
     {
-        string[] pathWays = from.Split('.');
-        string[] toWays = to.Split('.');
+        string[] fromPath = from.Split('.');
+        string[] toPath = to.Split('.');
 
-        object bst = BaseOriginal;
-        for (int i = 0; i < pathWays.Length; i++)
+        object source = original;
+        for (int i = 0; i < fromPath.Length; i++)
         {
-            FieldInfo fs = bst.GetType().GetField(pathWays[i]);
-            bst = fs.GetValue(bst);
+            FieldInfo field = source.GetType().GetField(fromPath[i]);
+            source = field.GetValue(source);
         }
 
-        FieldInfo ff = null;
-        object bsto = BaseClone;
-        object[] owners = new object[toWays.Length];
-        for (int i = 0; i < toWays.Length; i++)
+        FieldInfo targetField = null;
+        object target = clone;
+        object[] owners = new object[toPath.Length];
+        for (int i = 0; i < toPath.Length; i++)
         {
-            ff = bsto.GetType().GetField(toWays[i]);
-            owners[i] = bsto;
-            if (i < toWays.Length - 1)
-                bsto = ff.GetValue(bsto);
+            targetField = target.GetType().GetField(toPath[i]);
+            owners[i] = target;
+            if (i < toPath.Length - 1)
+                target = targetField.GetValue(target);
         }
-        ff.SetValue(bsto, bst);
+        targetField.SetValue(target, source);
         // A struct on the path was read as a boxed copy, so each owner is stored back into the one before it.
-        for (int i = toWays.Length - 2; i >= 0; i--)
-            owners[i].GetType().GetField(toWays[i]).SetValue(owners[i], owners[i + 1]);
+        for (int i = toPath.Length - 2; i >= 0; i--)
+            owners[i].GetType().GetField(toPath[i]).SetValue(owners[i], owners[i + 1]);
     }
 }

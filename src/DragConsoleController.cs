@@ -106,15 +106,15 @@ public class DragConsoleController : MonoBehaviour
     GameObject[] getAllChildByName(GameObject[] gs, string name, bool isMatch = true)
     {
         List<GameObject> children = new List<GameObject>();
-        foreach(GameObject _ in gs)
+        foreach(GameObject child in gs)
         {
-            if (isMatch && _.name.Equals(name))
+            if (isMatch && child.name.Equals(name))
             {
-                children.Add(_);
+                children.Add(child);
             }
-            else if (!isMatch && _.name.ToLower().Contains(name.ToLower()))
+            else if (!isMatch && child.name.ToLower().Contains(name.ToLower()))
             {
-                children.Add(_);
+                children.Add(child);
             }
         }
         return children.ToArray();
@@ -174,10 +174,10 @@ public class DragConsoleController : MonoBehaviour
 
     Touch getTouch(int touchId)
     {
-        foreach (Touch _ in Input.touches)
+        foreach (Touch touch in Input.touches)
         {
-            if(_.fingerId == touchId)
-                return _;
+            if(touch.fingerId == touchId)
+                return touch;
         }
         return new Touch() { position = new Vector2(float.NaN, float.NaN) };
     }
@@ -251,11 +251,11 @@ public class DragConsoleController : MonoBehaviour
         return dragVector;
     }
 
-    void showContent(bool bo)
+    void showContent(bool show)
     {
-        pointerStart.gameObject.SetActive(bo);
-        pointerEnd.gameObject.SetActive(bo);
-        line.gameObject.SetActive(bo);
+        pointerStart.gameObject.SetActive(show);
+        pointerEnd.gameObject.SetActive(show);
+        line.gameObject.SetActive(show);
     }
 
     Vector2 mousePosition()

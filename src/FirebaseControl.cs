@@ -107,8 +107,8 @@ public class FirebaseControl : MonoBehaviour
                 // Fetched values become visible to GetValue only after activation, so this must
                 // come before the keys are read.
                 Firebase.RemoteConfig.FirebaseRemoteConfig.ActivateFetched();
-                int[] itemindex = null;
-                bool SwitchingCase = true;
+                int[] itemIndexes = null;
+                bool allParsed = true;
                 var keys = FirebaseRemoteConfig.Keys;
                 foreach (String key in keys)
                 {
@@ -121,25 +121,25 @@ public class FirebaseControl : MonoBehaviour
                             // [3,5,7]. Any entry that isn't a number, including the empty one left
                             // by a trailing comma, drops the whole list.
                             int size = val.StringValue.Split(',').Length;
-                            itemindex = new int[size];
+                            itemIndexes = new int[size];
                             for(int i = 0; i < size; i++)
                             {
-                                itemindex[i] = int.Parse(val.StringValue.Split(',')[i]);
+                                itemIndexes[i] = int.Parse(val.StringValue.Split(',')[i]);
                             }
                         }
                         catch (Exception)
                         {
-                            SwitchingCase = false;
+                            allParsed = false;
                         }
                     }
                 }
                 // Runs only for a fully parsed, non-empty list. OnSaleData is invoked without a
                 // null check, so requestSale must have registered a callback first. This runs on
                 // the ContinueWith thread.
-                if (itemindex != null && itemindex.Length > 0 && SwitchingCase)
+                if (itemIndexes != null && itemIndexes.Length > 0 && allParsed)
                 {
                     //pass sale data to the registered callback
-                    GlobalFunction.OnSaleData.Invoke(itemindex);
+                    GlobalFunction.OnSaleData.Invoke(itemIndexes);
                 }
                 break;
             //fetch failed

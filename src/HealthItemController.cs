@@ -5,28 +5,28 @@ public class HealthItemController : ItemInterface
     public string[] tags;
 	// Use this for initialization
 	void Awake () {
-        TriggerEnterExitCallback2D tercb2D = gameObject.AddComponent<TriggerEnterExitCallback2D>();
-        tercb2D.affectToParent = true;
-        tercb2D.acceptTags = tags;
+        TriggerEnterExitCallback2D callback = gameObject.AddComponent<TriggerEnterExitCallback2D>();
+        callback.affectToParent = true;
+        callback.acceptTags = tags;
         // add a trigger callback
-        tercb2D.onTriggerEnter.AddListener(onHealthItemCollide);
+        callback.onTriggerEnter.AddListener(onHealthItemCollide);
 	}
 	
 	public void onHealthItemCollide(GameObject trigger, Collider2D c)
     {
-        StickmanArcherCharacter sArcherChar = UniGOFunc.getParent(c.transform, typeof(StickmanArcherCharacter)).GetComponent<StickmanArcherCharacter>();
-        if(sArcherChar != null)
+        StickmanArcherCharacter character = UniGOFunc.getParent(c.transform, typeof(StickmanArcherCharacter)).GetComponent<StickmanArcherCharacter>();
+        if(character != null)
         {
-            setOwner(sArcherChar.gameObject);
+            setOwner(character.gameObject);
             // add health
-            sArcherChar.addHealth(sArcherChar.health.maximumHealth);
+            character.addHealth(character.health.maximumHealth);
         }
     }
 
     public new bool setOwner(GameObject o)
     {
-        bool bo = base.setOwner(o);
-        if (bo) Destroy(gameObject);
-        return bo;
+        bool owned = base.setOwner(o);
+        if (owned) Destroy(gameObject);
+        return owned;
     }
 }

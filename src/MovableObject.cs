@@ -4,16 +4,16 @@ public class MovableObject : MonoBehaviour {
     public float speed;
     public Transform points;
     public iTween.LoopType loopType = iTween.LoopType.loop;
-    Transform[] Points;
+    Transform[] pathPoints;
 	// Use this for initialization
 	void Start () {
-        Points = new Transform[points.childCount];
+        pathPoints = new Transform[points.childCount];
         for (int i = 0; i < points.childCount; i++)
         {
-            Points[i] = points.GetChild(i);
+            pathPoints[i] = points.GetChild(i);
         }
         iTween.MoveTo(gameObject, iTween.Hash(
-                "position", Points[0].position,
+                "position", pathPoints[0].position,
                 "movetopath", false,
                 "speed", speed,
                 "easeType", "linear",
@@ -22,10 +22,10 @@ public class MovableObject : MonoBehaviour {
 
     void move()
     {
-        float movePathLength = distance(Points);
+        float movePathLength = distance(pathPoints);
         float moveTime = movePathLength / speed;
         iTween.MoveTo(gameObject, iTween.Hash(
-                "path", Points,
+                "path", pathPoints,
                 "movetopath", false,
                 "time", moveTime,
                 "looptype", loopType,

@@ -37,16 +37,16 @@ public class RandomParticle : MonoBehaviour
 
     void generateParticle()
     {
-        ParticleSystem _part = Instantiate(particles[Random.Range(0, particles.Length)].transform, transform, false)
+        ParticleSystem particle = Instantiate(particles[Random.Range(0, particles.Length)].transform, transform, false)
                                             .GetComponent<ParticleSystem>();
         Vector2 randPosi = new Vector2(Random.Range(rect.rect.min.x, rect.rect.max.x), Random.Range(rect.rect.min.y, rect.rect.max.y));
 
-        _part.transform.position = rect.TransformPoint(randPosi);
-        _part.gameObject.SetActive(true);
+        particle.transform.position = rect.TransformPoint(randPosi);
+        particle.gameObject.SetActive(true);
 
         // play sound
         particleSource.PlayOneShot(particleSound);
 
-        Destroy(_part.gameObject, 2.0f);
+        Destroy(particle.gameObject, 2.0f);
     }
 }
