@@ -152,7 +152,7 @@ public class ArrowController : MonoBehaviour
         {
             if (rb.velocity.magnitude > 5)
             {
-                float b;
+                float flightAngle;
                 int sign;
                 if (transform.lossyScale.x < 0)
                 {
@@ -162,9 +162,9 @@ public class ArrowController : MonoBehaviour
                 {
                     sign = 1;
                 }
-                b = UniversalFunc.vector2toQuaternion(sign * rb.velocity, 0).eulerAngles.z;
-                float a = transform.eulerAngles.z;
-                float offset = offsetOfAngle(a, b);
+                flightAngle = UniversalFunc.vector2toQuaternion(sign * rb.velocity, 0).eulerAngles.z;
+                float angle = transform.eulerAngles.z;
+                float offset = offsetOfAngle(angle, flightAngle);
                 rb.AddTorque(UniversalFunc.laydau(offset) * rb.velocity.magnitude * turnForce * (Mathf.Abs(offset) / 180), ForceMode2D.Force);
             }
         }
