@@ -128,8 +128,8 @@ public class PlayingScene
         console.stopDrag();
     }
 
-    public static void Run(float seconds)
+    public static void Run(float seconds, float deltaTime = 1 / 60f)
     {
-        for (int i = 0; i < seconds * 60; i++) Host.Step(1 / 60f);
+        for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Host.Step(deltaTime);
     }
 }

@@ -32,14 +32,14 @@ public class EffectsTests : SceneTest
         }
         Transform loop = Mover(points, iTween.LoopType.loop), pingPong = Mover(points, iTween.LoopType.pingPong);
         // Frame 1 runs Start; the move to the first point begins the frame after, and the path the frame after that ends.
-        Run(0.625f, 0.125f);
+        PlayingScene.Run(0.625f, 0.125f);
         Near(-0.5f, 0, loop);
-        Run(0.5f, 0.125f);
+        PlayingScene.Run(0.5f, 0.125f);
         Near(0, 0, loop);
-        Run(1, 0.125f);
+        PlayingScene.Run(1, 0.125f);
         Near(1, 0, loop);
         Near(1, 0, pingPong);
-        Run(2.5f, 0.125f); // 3.5 s along a 3 s path
+        PlayingScene.Run(2.5f, 0.125f); // 3.5 s along a 3 s path
         Near(0.5f, 0, loop);
         Near(2, 0.5f, pingPong);
     }
@@ -52,15 +52,15 @@ public class EffectsTests : SceneTest
         ps.transform.SetParent(blood.transform);
         var bc = blood.GetComponent<BloodController>();
         bc.angle = 30; bc.duration = 1; bc.lifeTime = 2; bc.rateOverTimeScale = 3;
-        Run(0.25f, 0.25f);
+        PlayingScene.Run(0.25f, 0.25f);
         Assert.Equal(330, ps.transform.eulerAngles.x, 2);
         Assert.Equal(30, ps.emission.rateOverTime.constant, 3);
         Assert.Equal(1, ps.main.duration);
         Assert.Equal(2, ps.main.startLifetime.constant);
         Assert.True(ps.isPlaying);
-        Run(2.75f, 0.25f);
+        PlayingScene.Run(2.75f, 0.25f);
         Assert.False(blood == null);
-        Run(0.25f, 0.25f);
+        PlayingScene.Run(0.25f, 0.25f);
         Assert.True(blood == null);
     }
 
@@ -83,10 +83,10 @@ public class EffectsTests : SceneTest
         Vector3 p0 = clone.transform.position - sky.transform.position; // inside the rect (-2, -1)..(2, 1)
         Assert.True(Mathf.Abs(p0.x) <= 2 && Mathf.Abs(p0.y) <= 1, p0.ToString());
         Assert.NotNull(sky.GetComponent<AudioSource>().lastPlayed); // FireWork.wav loaded from Resources
-        Run(1.875f, 0.125f);
+        PlayingScene.Run(1.875f, 0.125f);
         Assert.False(clone == null);
         Assert.Equal(4, sky.transform.childCount); // the next clone came after periodMin..periodMax = 1 s
-        Run(0.125f, 0.125f);
+        PlayingScene.Run(0.125f, 0.125f);
         Assert.True(clone == null);
     }
 

@@ -11,26 +11,26 @@ public class HelpersTests : SceneTest
     public void ItemSpawnerDropsItemsAboveItsRectWhilePlaying()
     {
         var scene = PlayingScene.Build();
-        Run(1.9f);
+        PlayingScene.Run(1.9f);
         Assert.Equal(0, Items(scene));
-        Run(0.2f);
+        PlayingScene.Run(0.2f);
         Transform item = scene.spawner.GetComponentInChildren<HealthItemController>().transform;
         Assert.InRange(item.position.x, 320, 1080);
         Assert.InRange(item.position.y, 1015, 1020);
-        Run(3.8f);
+        PlayingScene.Run(3.8f);
         Assert.Equal(1, Items(scene));
-        Run(4.2f);
+        PlayingScene.Run(4.2f);
         Assert.Equal(2, Items(scene));
 
         scene.spawner.genNewItem();
         Assert.Equal(3, Items(scene));
         scene.spawner.stopAll();
         float y = item.position.y;
-        Run(10);
+        PlayingScene.Run(10);
         Assert.Equal(3, Items(scene));
         Assert.Equal(y, item.position.y);
         scene.spawner.enableAll();
-        Run(0.5f);
+        PlayingScene.Run(0.5f);
         Assert.True(item.position.y < y);
 
         Object.FindObjectOfType<PlayingSceneController>().enabled = false;
@@ -60,9 +60,9 @@ public class HelpersTests : SceneTest
         {
             controller.startParticle("Trail");
             delay.stop("Trail");
-            Run(delay.seconds - 0.04f);
+            PlayingScene.Run(delay.seconds - 0.04f);
             Assert.True(ps.isPlaying);
-            Run(0.06f);
+            PlayingScene.Run(0.06f);
             Assert.False(ps.isPlaying);
         }
 
@@ -83,7 +83,7 @@ public class HelpersTests : SceneTest
         {
             var from = new Vector2(400, 300);
             scene.Drag(from, from - (Vector2)(Quaternion.Euler(0, 0, pull) * new Vector2(300, 0)));
-            Run(0.6f);
+            PlayingScene.Run(0.6f);
         }
         float[] expected = { max, min, max, min, 180 - max, 180 - min, 180 - max };
         Assert.Equal(expected.Length, angles.Count);

@@ -10,11 +10,6 @@ public abstract class SceneTest
 {
     protected SceneTest() => Host.Reset();
 
-    protected static void Run(float seconds, float deltaTime = 0.02f)
-    {
-        for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Host.Step(deltaTime);
-    }
-
     // What action prints.
     protected static string Capture(Action action)
     {
