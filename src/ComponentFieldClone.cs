@@ -58,19 +58,19 @@ public class ComponentFieldClone : MonoBehaviour
             source = field.GetValue(source);
         }
 
-        FieldInfo targetField = null;
+        FieldInfo[] targetFields = new FieldInfo[toPath.Length];
         object target = clone;
         object[] owners = new object[toPath.Length];
         for (int i = 0; i < toPath.Length; i++)
         {
-            targetField = target.GetType().GetField(toPath[i]);
+            targetFields[i] = target.GetType().GetField(toPath[i]);
             owners[i] = target;
             if (i < toPath.Length - 1)
-                target = targetField.GetValue(target);
+                target = targetFields[i].GetValue(target);
         }
-        targetField.SetValue(target, source);
+        targetFields[toPath.Length - 1].SetValue(target, source);
         // A struct on the path was read as a boxed copy, so each owner is stored back into the one before it.
         for (int i = toPath.Length - 2; i >= 0; i--)
-            owners[i].GetType().GetField(toPath[i]).SetValue(owners[i], owners[i + 1]);
+            targetFields[i].SetValue(owners[i], owners[i + 1]);
     }
 }
