@@ -17,10 +17,7 @@ public static class Program
 
         PlayingScene scene = PlayingScene.Build();
         foreach (var archer in new[] { scene.player, scene.enemy })
-        {
-            var who = archer;
-            who.health.onDie.AddListener(() => Console.WriteLine(who.name + " died"));
-        }
+            archer.health.onDie.AddListener(() => Console.WriteLine(archer.name + " died"));
         scene.console.onShootable.AddListener((power, angle, destination) =>
             Console.WriteLine(power < 0 ? "Drag too short: no shot" : $"Shot: power {power:0.#}, angle {angle:0.#}"));
 
